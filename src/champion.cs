@@ -153,7 +153,7 @@ public class champion : battle_unit {
         // Selling refunds the full item cost.
         current_money += selected_item.cost;
         items.Remove(selected_item);
-        items.OrderBy(t => t.name);
+        items.Sort((a, b) => string.Compare(a.name, b.name));
         item_refresh();
     }
 

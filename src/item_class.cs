@@ -48,9 +48,8 @@ public class item_class : MonoBehaviour {
             adds += "Max MP + " + add_mp + "\n";
         }
         if(add_atk_speed != 0) {
-            // The value is shown with a percent sign as stored, while buyItem uses it as a
-            // fraction of the attack interval.
-            adds += "Attack Speed + " + add_atk_speed + "%\n";
+            // Stored as a fraction of the attack interval, shown as a percent.
+            adds += "Attack Speed + " + add_atk_speed * 100 + "%\n";
         }
         if(add_atk != 0) {
             adds += "Attack Damage + " + add_atk + "\n";
