@@ -72,6 +72,8 @@ public class ShopTests : ArenaTest
         Assert.Equal("300 / 300", Find("mp").GetComponentInChildren<Text>().text);
         Assert.Equal(new[] { "Dagger", "Sword", null }, new[] { Slot("items", 0), Slot("items", 1), Slot("CurrentItems", 2) });
         Press("Sell");
+        Press("slot2");
+        Press("Sell");
         Assert.Equal(money + 100, annie.current_money);
         Assert.Equal("Dagger", Slot("CurrentItems", 0));
     }

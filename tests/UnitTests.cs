@@ -61,11 +61,12 @@ public class UnitTests : ArenaTest
 
         var from = Get<tower>("red_top_tower");
         from.current_hp = 420;
+        from.atk = 45;
         stream = new PhotonStream(true, null);
         ((IPunObservable)from).OnPhotonSerializeView(stream, new PhotonMessageInfo(0));
         var to = Get<tower>("blue_top_tower");
         ((IPunObservable)to).OnPhotonSerializeView(new PhotonStream(false, stream.ToArray()), new PhotonMessageInfo(0));
-        Assert.Equal((420f, 30), (to.current_hp, to.atk));
+        Assert.Equal((420f, 45), (to.current_hp, to.atk));
     }
 
     [Fact]
