@@ -93,7 +93,7 @@ namespace UnityEngine
 
         public static void Destroy(Object obj, float t = 0)
         {
-            Player.Destroy((obj as Component)?.gameObject ?? (GameObject)obj, t);
+            Player.Destroy((GameObject)obj, t);
         }
     }
 
