@@ -98,8 +98,9 @@ public class battle_unit : Photon.PunBehaviour
     {
         current_hp -= dmg;
         transform.FindChild("healthbar").FindChild("Image").gameObject.GetComponent<Image>().fillAmount = current_hp / max_hp;
-        // attacker must be set and carry battle_unit before lethal damage lands.
-        if(current_hp <= 0)
+        // attacker must be set and carry battle_unit before lethal damage lands. A unit already
+        // destroyed pays and shares nothing again.
+        if(current_hp <= 0 && !destroyed)
         {
             attacker.GetComponent<battle_unit>().getcs(money);
             // Shift binds tighter than &, so this is true only when the attacker is on layer 8.

@@ -46,6 +46,9 @@ public class minion : Photon.PunBehaviour, IPunObservable {
         anm = this.GetComponent<Animator>();
         rb = this.GetComponent<Rigidbody>();
         anm.SetBool("walk", true);
+        // Until the first stream update, a remote copy holds the pose it was spawned with.
+        target_syn_pos = this.transform.position;
+        target_syn_rot = this.transform.rotation;
     }
 
     // Update is called once per frame

@@ -125,6 +125,7 @@ public class UnitTests : ArenaTest
         var other = Spawn("red_minion", new Vector3(40, 0, -100));
         red.attacker = annie.gameObject;
         red.take_damage(100);
+        red.take_damage(100);
         Assert.Equal(520, annie.current_money, 1);
         Assert.Equal("+20", Find("gold_text(Clone)").GetComponent<Text>().text);
         Assert.Equal((30f, 0f), (annie.current_exp, other.current_exp));
